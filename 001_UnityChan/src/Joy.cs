@@ -29,7 +29,7 @@ public class Joy : MonoBehaviour
         {
             leftController.Recenter();
         }
-        if (GameManager.gameStante == GameStante.GAMING|| GameManager.gameStante == GameStante.TEACH)
+        if (GameManager.gameStante == GameStante.START|| GameManager.gameStante == GameStante.TEACH)
         {
             if (leftController.GetButtonDown(ControllerRawButton.LeftThumb) || leftController.GetButtonDown(ControllerRawButton.LeftTrigger))
             {

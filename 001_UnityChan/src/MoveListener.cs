@@ -61,7 +61,7 @@ public class MoveListener : MonoBehaviour
 
     public void Update()
     {
-        if (GameManager.gameStante == GameStante.PLAY)
+        if (GameManager.gameStante == GameStante.START)
         {
             //没有选中关卡道具并且上下方向没有被堵住的情况下进行寻找道具
             if (MoveState == HeroState.Forward || MoveState==HeroState.SpeedUP)
