@@ -136,8 +136,10 @@ public static class Player
             + " HP " + Hero.HP + " gold " + Hero.Gold + " heroSpeed " + move.heroSpeed + " shield " + Hero.Defend);
         Console.WriteLine("level " + GameManager.Instance.currentLevel + " step " + MoveListener.step
             + " hud: hp " + Hero.hero.hpSlider.value + ", " + Hero.hero.distanceTxt.text + ", gold " + Hero.hero.goldTxt.text + ", shield " + Hero.hero.time_ui.fillAmount);
-        Console.WriteLine("menus: " + string.Join(", ", new[] { "Canvas/play_btn", "Canvas/clearing", "Canvas/loginWindow", "Main Camera/Canvas/pause",
-            "Main Camera/Canvas/Tutorials", "Main Camera/Canvas/levelt", "Main Camera/Canvas/ctiem" }.Select(Shown)));
+        Console.WriteLine("menus: " + string.Join(", ", new[] { "Canvas/play_btn", "Canvas/clearing", "Canvas/loginWindow", "MainCamera/Canvas/pause",
+            "MainCamera/Canvas/Tutorials", "MainCamera/Canvas/levelt", "MainCamera/Canvas/ctiem" }.Select(Shown)));
+        Image count = Find("MainCamera/Canvas/ctiem").GetComponentInChildren<Image>();
+        if (count != null) Console.WriteLine("countdown " + (count.sprite == null ? "-" : count.sprite.name));
     }
 
     static void Inspect(GameObject go)

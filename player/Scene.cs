@@ -83,7 +83,7 @@ public static class Scene
         Resources.Add("Prefab/Lightning", Make("Lightning"));
 
         // Camera with its own canvas.
-        GameObject cam = Make("Main Camera", null, true, "MainCamera");
+        GameObject cam = Make("MainCamera", null, true, "MainCamera");
         cam.transform.position = new Vector3(0, 1.5f, -7);
         cam.AddComponent<Camera>();
         cam.AddComponent<Animator>();
@@ -209,5 +209,6 @@ public static class Scene
         user.register = Ui<Button>("register", loginWindow.transform);
 
         Engine.Begin();
+        Engine.Frame();
     }
 }

@@ -294,6 +294,7 @@ public class GameManager : MonoBehaviour
         var obj = play_btn.transform.parent.Find("back").GetComponent<Button>();
         obj.onClick.AddListener(() =>
         {
+            Application.Quit();
         });
 
         //暂停菜单继续按钮功能

@@ -79,9 +79,9 @@ public class Hero : MonoBehaviour
             if (time == 30)
             {
                 Debug.Log("30秒加速");
-                // Speed is raised only while heroSpeed is above 30. Otherwise the loop ends, and
+                // Speed is raised only while heroSpeed is below 30. Otherwise the loop ends, and
                 // no later boost happens from this coroutine.
-                if (MoveListener.Instance.heroSpeed > 30)
+                if (MoveListener.Instance.heroSpeed < 30)
                 {
                     // With speed 1, each thirty-second step adds 0.4.
                     MoveListener.Instance.heroSpeed += hero.speed * 0.4f;

@@ -97,6 +97,7 @@ public  class ObjectsPools
                 objs[j].parent = parent;
                 objs[j].name = props[i].name;
                 objs[j].transform.localPosition = Vector3.zero;
+                objs[j].gameObject.SetActive(false);
             }
             pools.Add(props[i].name, objs);
         }
@@ -143,11 +144,11 @@ public  class ObjectsPools
     /// <param name="distance">两行视觉上的距离</param>
     public void ShowObstacles(Vector3  pos, int row = 4, float distance = 5)
     {
-        int roadbarrier = 0;
-        int row2_5 = 0;
         string s = string.Empty;                                             //判断时出现的障碍物
         for (int i = 0; i < row; i++)
         {
+            int roadbarrier = 0;
+            int row2_5 = 0;
             for (int j = 0; j < posx.Length; j++)
             {
                 // Each cell has a 29% chance: 1–29 out of 1–100.
@@ -155,7 +156,7 @@ public  class ObjectsPools
                 {
                     int random = UnityEngine.Random.Range(1, 101);
                     s = ProbabilityC(random);
-                    // The counters span every row of this call. The first kind placed decides:
+                    // The counters are per row. The first kind placed in a row decides:
                     // "hamper1" never mixes with other kinds and stops at two.
                     if (s == string.Empty || roadbarrier == 2) continue;
 

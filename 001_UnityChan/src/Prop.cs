@@ -14,7 +14,7 @@ public class Prop : MonoBehaviour {
             transform.LookAt(Hero.hero.transform);
             // Moves 5 units per physics step toward the hero, which is 250 units per second at the
             // default 50 Hz.
-            transform.Translate(Vector3.forward*5,Space.World);
+            transform.Translate(Vector3.forward*5,Space.Self);
         }
     }
 
