@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -39,16 +40,18 @@ public static class Player
 
     static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// <summary>An object by its path from a root, active or not.</summary>
+    /// <summary>An object by its path from a root, active or not; a showing one first.</summary>
     public static GameObject Find(string path)
     {
-        string[] parts = path.Split(new[] { '/' }, 2);
-        foreach (GameObject root in Engine.Objects.Where(o => o.transform.parent == null && o.name == parts[0]))
+        IEnumerable<Transform> level = Engine.Objects.Where(o => o.transform.parent == null).Select(o => o.transform);
+        Transform t = null;
+        foreach (string part in path.Split('/'))
         {
-            Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-            if (t != null) return t.gameObject;
+            t = level.Where(c => c.name == part).OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault();
+            if (t == null) throw new ArgumentException("no object " + path);
+            level = t.Cast<Transform>();
         }
-        throw new ArgumentException("no object " + path);
+        return t.gameObject;
     }
 
     public static void Execute(string line)
@@ -154,8 +157,9 @@ public static class Player
 
     static string Show(object v)
     {
+        if (v is Vector3 p) return string.Format(CultureInfo.InvariantCulture, "({0:0.####}, {1:0.####}, {2:0.####})", p.x, p.y, p.z);
         if (v is UnityEngine.Object o) return o == null ? "null" : o.name;
-        if (v is Array arr) return "[" + string.Join(" ", arr.Cast<object>().Select(Show)) + "]";
+        if (v is System.Collections.ICollection list) return "[" + string.Join(" ", list.Cast<object>().Select(Show)) + "]";
         return v == null ? "null" : Convert.ToString(v, CultureInfo.InvariantCulture);
     }
 }

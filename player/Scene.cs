@@ -176,6 +176,11 @@ public static class Scene
         gm.prop = new[] { Prop("lightning"), Prop("medipack"), Prop("shield"), Prop("star") };
         gm.guide = Engine.Asset(Box(Make("guide", null, true, "guide"), new Vector3(10, 4, 0.5f), Vector3.zero, true));
 
+        // The older obstacle pool, off the track until switched on.
+        GameObject oldPools = Make("HamperPools", null, false);
+        oldPools.transform.position = new Vector3(50, 0, 0);
+        oldPools.AddComponent<HamperPools>().props = gm.hamper;
+
         // Input, controller and effects.
         Make("UserInput").AddComponent<UserInput>();
         GameObject joy = Make("Joy");

@@ -27,10 +27,12 @@ public class GvrPointerInputModule : MonoBehaviour
     void Update()
     {
         if (pointer == null) return;
-        if (current != target)
+        // The gaze ray meets only what is showing.
+        GameObject hit = target != null && target.activeInHierarchy ? target : null;
+        if (current != hit)
         {
             if (current != null) pointer.OnPointerExit(current);
-            current = target;
+            current = hit;
             if (current != null) pointer.OnPointerEnter(current, current.transform.position, RayTo(current), Interactive(current));
         }
         else if (current != null)

@@ -75,13 +75,19 @@ namespace UnityEngine
         {
             float d = (float)Math.Round(rad * Mathf.Rad2Deg, 4);
             d %= 360;
-            return d < 0 ? d + 360 : d;
+            if (d < 0) d += 360;
+            return d == 0 ? 0 : d;
         }
 
         public static Quaternion LookRotation(Vector3 d)
         {
             double yaw = Math.Atan2(d.x, d.z), pitch = Math.Atan2(-d.y, Math.Sqrt(d.x * d.x + d.z * d.z));
             return Euler((float)(pitch * Mathf.Rad2Deg), (float)(yaw * Mathf.Rad2Deg), 0);
+        }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
