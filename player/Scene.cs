@@ -62,7 +62,7 @@ public static class Scene
 
     static AnimationCurve Wave()
     {
-        return new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1), new Keyframe(2, 0));
+        return new AnimationCurve(new Keyframe(0, 0), new Keyframe(5, 1), new Keyframe(10, 0));
     }
 
     public static void Build()
@@ -94,6 +94,7 @@ public static class Scene
         UIEffects arrowEffect = tutorials.Find("left").gameObject.AddComponent<UIEffects>();
         arrowEffect.isMove = arrowEffect.isAlpha = true;
         arrowEffect.pos = new Vector2(-0.2f, 0);
+        arrowEffect.alphaRange = new Vector2(0.3f, 1);
         arrowEffect.moveCurve = arrowEffect.alphaCurve = Wave();
         Transform pause = Make("pause", camCanvas, false).transform;
         Ui<Button>("continue", pause);

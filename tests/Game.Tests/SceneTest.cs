@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using SYVIRO;
 using UnityEngine;
 using Xunit;
@@ -31,6 +32,7 @@ public abstract class SceneTest : IDisposable
         MoveListener.currentProp = null;
         SyviroUser.user = null;
         Ximmerse.InputSystem.ControllerInputManager.instance.left = new Ximmerse.InputSystem.ControllerInput();
+        UnityEngine.Random.InitState(7);
         Application.platform = platform;
         Application.persistentDataPath = data;
         Console.SetOut(output);
@@ -41,6 +43,54 @@ public abstract class SceneTest : IDisposable
     {
         foreach (string c in commands) Player.Execute(c);
         return output.ToString();
+    }
+
+    /// <summary>Play, then the countdown; the hero runs on a track cleared of the level's rows.</summary>
+    protected void StartRun()
+    {
+        Play("ui Canvas/play_btn", "run 3.1");
+        foreach (Transform guide in GameManager.Instance.levelTrigger) UnityEngine.Object.Destroy(guide.gameObject);
+        GameManager.HamperPools.RecycleAll();
+    }
+
+    /// <summary>The three tutorial stops, cleared with the controller; the hero runs on from z 80.</summary>
+    protected void ClearTutorial()
+    {
+        if (Player.Find("Canvas/play_btn").activeInHierarchy) Play("ui Canvas/play_btn", "run 5");
+        foreach (string swing in new[] { "yaw 60", "pitch -60", "pitch 60" })
+        {
+            Play("joy press trigger", "joy " + swing + " shake 20", "run 0.1", "joy release trigger", "joy yaw 0 pitch 0 shake 0", "run 1.5");
+        }
+    }
+
+    protected static T Private<T>(object target, string method, params object[] args)
+    {
+        return (T)target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+    }
+
+    /// <summary>An obstacle from the pool, placed in a lane at z.</summary>
+    protected static Transform Place(HamperType type, InTheColumn lane, float z, ObjectsPools pools = null)
+    {
+        pools = pools ?? GameManager.HamperPools;
+        pools.ShowObstacles(-2.5f, z, lane, type);
+        return pools.visibleObj[pools.visibleObj.Count - 1];
+    }
+
+    [DllImport("libc")] static extern int dup(int fd);
+    [DllImport("libc")] static extern int dup2(int from, int to);
+
+    /// <summary>What the native side prints on standard output while the action runs.</summary>
+    protected string Native(Action action)
+    {
+        string path = Path.Combine(data, "native.txt");
+        int saved = dup(1);
+        using (FileStream file = File.Create(path))
+        {
+            dup2((int)file.SafeFileHandle.DangerousGetHandle(), 1);
+            action();
+            dup2(saved, 1);
+        }
+        return File.ReadAllText(path);
     }
 
     public void Dispose()
