@@ -136,13 +136,11 @@ public static class Player
         MoveListener move = MoveListener.Instance;
         Console.WriteLine("state " + GameManager.gameStante + ", time " + Time.time.ToString("F2", CultureInfo.InvariantCulture));
         Console.WriteLine("hero " + Hero.hero.transform.position + " lane " + move.OnLine + " move " + move.MoveState
-            + " HP " + Hero.HP + " gold " + Hero.Gold + " heroSpeed " + move.heroSpeed + " shield " + Hero.Defend);
+            + " HP " + Hero.HP + " gold " + Hero.Gold + " heroSpeed " + move.heroSpeed + " shield " + Hero.Defend + " camera " + Camera.main.transform.position);
         Console.WriteLine("level " + GameManager.Instance.currentLevel + " step " + MoveListener.step
             + " hud: hp " + Hero.hero.hpSlider.value + ", " + Hero.hero.distanceTxt.text + ", gold " + Hero.hero.goldTxt.text + ", shield " + Hero.hero.time_ui.fillAmount);
         Console.WriteLine("menus: " + string.Join(", ", new[] { "Canvas/play_btn", "Canvas/clearing", "Canvas/loginWindow", "MainCamera/Canvas/pause",
             "MainCamera/Canvas/Tutorials", "MainCamera/Canvas/levelt", "MainCamera/Canvas/ctiem" }.Select(Shown)));
-        Image count = Find("MainCamera/Canvas/ctiem").GetComponentInChildren<Image>();
-        if (count != null) Console.WriteLine("countdown " + (count.sprite == null ? "-" : count.sprite.name));
     }
 
     static void Inspect(GameObject go)

@@ -88,7 +88,7 @@ public static class Scene
         cam.AddComponent<Camera>();
         cam.AddComponent<Animator>();
         Transform camCanvas = Make("Canvas", cam.transform).transform;
-        Ui<Image>("Image", Make("ctiem", camCanvas, false).transform);
+        Ui<Image>("number", Make("ctiem", camCanvas, false).transform);
         Transform tutorials = Make("Tutorials", camCanvas, false).transform;
         foreach (string arrow in new[] { "left", "up", "down" }) Ui<Image>(arrow, tutorials, false);
         UIEffects arrowEffect = tutorials.Find("left").gameObject.AddComponent<UIEffects>();

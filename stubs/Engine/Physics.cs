@@ -12,7 +12,9 @@ namespace UnityEngine
         public bool isTrigger;
         internal virtual Vector3[] Corners() { return new Vector3[0]; }
 
-        internal bool Bounds(out Vector3 min, out Vector3 max)
+        internal bool TakesPart { get { return enabled && !destroyed && gameObject.activeInHierarchy && !gameObject.isAsset; } }
+
+        internal void Bounds(out Vector3 min, out Vector3 max)
         {
             min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
             max = -min;
@@ -21,7 +23,6 @@ namespace UnityEngine
                 min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
                 max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
             }
-            return enabled && !destroyed && gameObject.activeInHierarchy && !gameObject.isAsset;
         }
     }
 
@@ -84,7 +85,9 @@ namespace UnityEngine
                 if ((mask & (1 << go.layer)) == 0) continue;
                 foreach (Collider c in go.components.OfType<Collider>())
                 {
-                    if (c.Bounds(out Vector3 min, out Vector3 max)) list.Add((c, min, max));
+                    if (!c.TakesPart) continue;
+                    c.Bounds(out Vector3 min, out Vector3 max);
+                    list.Add((c, min, max));
                 }
             }
             return list;
@@ -179,7 +182,7 @@ namespace UnityEngine
             }
             foreach (var (a, b) in gone)
             {
-                if ((a.isTrigger || b.isTrigger) && a.Bounds(out _, out _) && b.Bounds(out _, out _))
+                if ((a.isTrigger || b.isTrigger) && a.TakesPart && b.TakesPart)
                 {
                     Engine.Send(a.gameObject, "OnTriggerExit", b);
                     Engine.Send(b.gameObject, "OnTriggerExit", a);

@@ -68,8 +68,19 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public Sprite sprite;
+        Sprite shown;
         float fill = 1;
+
+        public Sprite sprite
+        {
+            get { return shown; }
+            set
+            {
+                shown = value;
+                Console.WriteLine("[image] " + name + " shows " + (value == null ? "nothing" : value.name));
+            }
+        }
+
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp(value, 0, 1); } }
         public void SetNativeSize() { }
     }

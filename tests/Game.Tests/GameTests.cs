@@ -21,7 +21,7 @@ public class GameTests : SceneTest
     public void PlayCountsDownThenRunsWithTheCameraAndMenuBehind()
     {
         Play("ui Canvas/play_btn", "run 1.5");
-        Assert.Equal("2", Player.Find("MainCamera/Canvas/ctiem/Image").GetComponent<Image>().sprite.name);
+        Assert.Equal("2", Player.Find("MainCamera/Canvas/ctiem/number").GetComponent<Image>().sprite.name);
         string log = Play("run 3");
         Assert.Contains("play 一起玩游戏", log);
         Assert.True(log.IndexOf("play 开始") < log.IndexOf("play music"));
