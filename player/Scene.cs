@@ -175,7 +175,7 @@ public static class Scene
         GameManager gm = manager.AddComponent<GameManager>();
         gm.hamper = new[] { Hamper<Hamper1>("hamper1", HamperType.Bench), Hamper<Hamper2>("hamper2", HamperType.Barrel), Hamper<Hamper3>("hamper3", HamperType.Bonsai) };
         gm.prop = new[] { Prop("lightning"), Prop("medipack"), Prop("shield"), Prop("star") };
-        gm.guide = Engine.Asset(Box(Make("guide", null, true, "guide"), new Vector3(10, 4, 0.5f), Vector3.zero, true));
+        gm.guide = Engine.Asset(Marker("guide", "guide", 0, true));
 
         // The older obstacle pool, off the track until switched on.
         GameObject oldPools = Make("HamperPools", null, false);
