@@ -164,8 +164,9 @@ namespace UnityEngine
                     }
                 }
             }
-            var gone = contacts.Where(p => !now.Contains(p) && !now.Contains((p.Item2, p.Item1))).ToList();
-            var met = now.Where(p => !contacts.Contains(p) && !contacts.Contains((p.Item2, p.Item1))).ToList();
+            // Pairs keep the order of Engine.objects, so a pair is the same tuple in every step.
+            var gone = contacts.Except(now).ToList();
+            var met = now.Except(contacts).ToList();
             contacts = now;
             foreach (var (a, b) in met)
             {
