@@ -445,8 +445,7 @@ public class GameTests : SceneTest
     [Fact]
     public void TheOlderHamperPoolsFillOverFixedStepsShowRowsAndRecycle()
     {
-        HamperPools pools = Player.Find("HamperPools").AddComponent<HamperPools>();
-        pools.props = GameManager.Instance.hamper;
+        HamperPools pools = Player.Find("HamperPools").GetComponent<HamperPools>();
         Play("active HamperPools on", "run 1");
         Assert.Single(pools.hamperPools);
         Play("run 1.5");
