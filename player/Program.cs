@@ -20,7 +20,7 @@ public static class Player
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--platform") Application.platform = Enum.Parse<RuntimePlatform>(args[++i]);
-            else if (args[i] == "--data") Application.persistentDataPath = args[++i];
+            else if (args[i] == "--data") Application.persistentDataPath = Directory.CreateDirectory(args[++i]).FullName;
             else input = new StreamReader(args[i]);
         }
         Scene.Build();
