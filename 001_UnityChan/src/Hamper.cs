@@ -105,6 +105,8 @@ public class Hamper : MonoBehaviour
     /// <returns></returns>
     public IEnumerator UPAutoMove(float target)
     {
+        // One swing starts one move, however many frames it lasts.
+        Hero.operation = false;
         Hero.hero.light.SetActive(true);
         while (true)
         {
@@ -150,6 +152,7 @@ public class Hamper : MonoBehaviour
     /// <returns></returns>
     public IEnumerator HorizontalAutoMove(float target)
     {
+        Hero.operation = false;
         Hero.hero.light.SetActive(true);
         // The target is clamped to the outer lanes, so a push never leaves the road. Moving from
         // -2.5 to the left stays at -2.5.

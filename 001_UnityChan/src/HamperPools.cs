@@ -103,7 +103,7 @@ public class HamperPools : MonoBehaviour
     {
         // At most five rows of obstacles stay visible. The oldest row is hidden before a new one
         // is shown 80 ahead.
-        if (visibleHamper.Count == 5)
+        while (visibleHamper.Count >= 5)
         {
             foreach (var item in visibleHamper[0])
             {

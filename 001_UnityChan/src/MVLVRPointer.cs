@@ -68,8 +68,8 @@ public class MVLVRPointer : GvrBasePointer
     public override void OnPointerHover(GameObject targetObject, Vector3 intersectionPosition,
         Ray intersectionRay, bool isInteractive)
     {
-        // With SetTargetTime 1 and WaitTime 10, the click lands about 11 s after entering. A
-        // target without an EventTrigger never arms.
+        // With SetTargetTime 1 and WaitTime 10, the click lands about 11 s after entering, and
+        // again every 10 s while the gaze stays. A target without an EventTrigger never arms.
         if (Time.time - EnterTime  > SetTargetTime && !isSetTarget)
         {
             eventTrigger = targetObject.GetComponent<EventTrigger>();
@@ -98,6 +98,7 @@ public class MVLVRPointer : GvrBasePointer
                 waitSpirte.gameObject.SetActive(false);
                 Click.SetActive(true);
                 isWait = false;
+                isSetTarget = false;
                 eventTrigger.OnPointerClick(null);
                 CurrentTargets = targetObject;
                 Debug.Log("执行了");

@@ -85,9 +85,8 @@ public class MoveListener : MonoBehaviour
                     //动画状态复位为前进
                     Hero.animator.SetBool(MoveState.ToString(), false
                         );
-                    // A finished move shifts OnLine one lane: Left from Right ends in Middle,
-                    // otherwise Left. Right from Left ends in Middle, otherwise Right.
-                    OnLine = MoveState == HeroState.Left ? OnLine == HeroPos.Right ? HeroPos.Middle : HeroPos.Left : (OnLine == HeroPos.Left ? HeroPos.Middle : HeroPos.Right);
+                    // A finished move sets OnLine to the lane it reached.
+                    OnLine = (HeroPos)Array.IndexOf(heroXs, heroX);
                     isChangeLane = false;
 
                     tips.gameObject.SetActive(false);
@@ -146,10 +145,10 @@ public class MoveListener : MonoBehaviour
                         MoveState = OnLine == HeroPos.Left ? HeroState.Left : HeroState.Right;                //判断左边还是右边，并且切换状态
                         break;
                     case HeroPos.Left:
-                        MoveState = OnLine == HeroPos.Middle ? HeroState.Right : HeroState.Left;
+                        MoveState = HeroState.Right;
                         break;
                     case HeroPos.Right:
-                        MoveState = OnLine == HeroPos.Middle ? HeroState.Left : HeroState.Right;
+                        MoveState = HeroState.Left;
                         break;
                 }
                 Hero.animator.SetBool(MoveState.ToString(), true);

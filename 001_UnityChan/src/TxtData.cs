@@ -20,7 +20,7 @@ public class TxtData
         TextAsset asset = Resources.Load<TextAsset>(dataPath);
         try
         {
-            string[] datas = asset.text.Split('\n');
+            string[] datas = asset.text.Trim().Split('\n');
             Data = new int[datas.Length][];
             for (int i = 0; i < datas.Length; i++)
             {
@@ -35,6 +35,7 @@ public class TxtData
         catch (System.Exception)
         {
             Debug.Log("场景数据文件不存在");
+            Data = null;
         }
     }
 }

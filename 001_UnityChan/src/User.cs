@@ -128,10 +128,12 @@ public class User : MonoBehaviour
 
     LitJson.JsonData ReadInfo()
     {
-        StreamReader sr = new StreamReader(Application.persistentDataPath + "/user.json");
-        LitJson.JsonData json = LitJson.JsonMapper.ToObject(sr.ReadToEnd());
-        sr.Close();
-        return json;
+        using (StreamReader sr = new StreamReader(Application.persistentDataPath + "/user.json"))
+        {
+            LitJson.JsonData json = LitJson.JsonMapper.ToObject(sr.ReadToEnd());
+            sr.Close();
+            return json;
+        }
     }
 
 }

@@ -51,6 +51,7 @@ namespace SYVIRO
             {
                 StreamReader reader = new StreamReader(filePath);
                 MonoBehaviour.print("用户信息为" + reader.ReadToEnd());
+                reader.Close();
             }
             else
             {

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -51,6 +52,9 @@ public class GameTests : SceneTest
         Play("run 0.5");
         Assert.Equal(-2.5f, Hero.hero.transform.position.x);
         Assert.Equal(HeroPos.Left, MoveListener.Instance.OnLine);
+        Private<object>(MoveListener.Instance, "ChangeLane", HeroPos.Right);
+        Play("run 0.5");
+        Assert.Equal((2.5f, HeroPos.Right), (Hero.hero.transform.position.x, MoveListener.Instance.OnLine));
         Assert.False(Hero.animator.GetBool("Left") || Showing("hero/tips"));
         Hero.HP = 1000;
         Play("run 30");
@@ -66,6 +70,7 @@ public class GameTests : SceneTest
         {
             (HeroPos.Middle, HeroPos.Left, HeroState.Left), (HeroPos.Middle, HeroPos.Right, HeroState.Right),
             (HeroPos.Left, HeroPos.Middle, HeroState.Right), (HeroPos.Right, HeroPos.Middle, HeroState.Left),
+            (HeroPos.Left, HeroPos.Right, HeroState.Right), (HeroPos.Right, HeroPos.Left, HeroState.Left),
         };
         foreach (var c in cases)
         {
@@ -145,6 +150,15 @@ public class GameTests : SceneTest
         Assert.True(Showing("objUpdate"));
         Assert.Null(new TxtData("Missing").Data);
         Assert.Contains("场景数据文件不存在", output.ToString());
+        string root = Resources.root;
+        Resources.root = data;
+        Directory.CreateDirectory(Path.Combine(data, "LevelData"));
+        File.WriteAllText(Path.Combine(data, "LevelData", "Saved.txt"), "8,2\r\n20,0\r\n");
+        File.WriteAllText(Path.Combine(data, "LevelData", "Bad.txt"), "8,2\n20,x\n");
+        TxtData saved = new TxtData("Saved"), bad = new TxtData("Bad");
+        Resources.root = root;
+        Assert.Equal(new[] { new[] { 8, 2 }, new[] { 20, 0 } }, saved.Data);
+        Assert.Null(bad.Data);
     }
 
     [Fact]
@@ -182,6 +196,17 @@ public class GameTests : SceneTest
         Assert.Null(MoveListener.currentProp);
         Assert.Contains(Engine.Objects, o => o.name == "lightningMAX(Clone)");
         Assert.Equal(GameStante.START, GameManager.gameStante);
+        Play("joy release trigger", "joy pitch 0 shake 0", "run 0.02");
+        bench = Place(HamperType.Bench, InTheColumn.One, 300);
+        MoveListener.currentProp = bench.gameObject;
+        Hero.operation = true;
+        Play("joy yaw 60 shake 20", "run 0.2");
+        Assert.Equal(0, bench.position.x);
+        barrel = Place(HamperType.Barrel, InTheColumn.One, 320);
+        MoveListener.currentProp = barrel.gameObject;
+        Hero.operation = true;
+        Play("joy yaw 0 pitch -60", "run 0.06");
+        Assert.Equal(2, barrel.position.y);
     }
 
     [Fact]
@@ -454,9 +479,10 @@ public class GameTests : SceneTest
         Hamper shown = pools.visibleHamper.SelectMany(r => r).First();
         pools.Recycle(shown.transform);
         Assert.False(shown.gameObject.activeSelf);
-        int rows = pools.visibleHamper.Count;
+        var oldest = pools.visibleHamper.First(r => r.Count > 0);
         pools.UpdataProp(Player.Find("objUpdate").transform);
-        Assert.Equal(rows + 1, pools.visibleHamper.Count);
+        Assert.Equal(5, pools.visibleHamper.Count);
+        Assert.All(oldest, h => Assert.True(!h.gameObject.activeSelf || pools.visibleHamper.Last().Contains(h)));
         Assert.All(pools.visibleHamper.Last(), h => Assert.InRange(h.transform.localPosition.z, 80, 95));
     }
 

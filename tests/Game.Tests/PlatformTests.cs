@@ -6,6 +6,7 @@ using System.Threading;
 using SYVIRO;
 using UnityChan;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class PlatformTests : SceneTest
@@ -58,6 +59,12 @@ public class PlatformTests : SceneTest
         Transform star = Place((HamperType)4, InTheColumn.One, 30, GameManager.PropPools);
         Play("gaze GameManager/prop/star", "run 0.02");
         Assert.True(star.GetComponent<Prop>().isAbsorb);
+        int clicks = 0;
+        var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
+        entry.callback.AddListener(e => clicks++);
+        Player.Find("Canvas/back").AddComponent<EventTrigger>().triggers.Add(entry);
+        Play("gaze Canvas/back", "run 6");
+        Assert.Equal(2, clicks);
     }
 
     [Fact]

@@ -31,6 +31,7 @@ public abstract class SceneTest : IDisposable
         MoveListener.step = 0;
         MoveListener.currentProp = null;
         SyviroUser.user = null;
+        typeof(BLEInteractive).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Ximmerse.InputSystem.ControllerInputManager.instance.left = new Ximmerse.InputSystem.ControllerInput();
         UnityEngine.Random.InitState(7);
         Application.platform = platform;
