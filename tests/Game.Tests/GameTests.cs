@@ -52,10 +52,10 @@ public class GameTests : SceneTest
         Play("run 0.5");
         Assert.Equal(-2.5f, Hero.hero.transform.position.x);
         Assert.Equal(HeroPos.Left, MoveListener.Instance.OnLine);
+        Assert.False(Hero.animator.GetBool("Left") || Showing("hero/tips"));
         Private<object>(MoveListener.Instance, "ChangeLane", HeroPos.Right);
         Play("run 0.5");
         Assert.Equal((2.5f, HeroPos.Right), (Hero.hero.transform.position.x, MoveListener.Instance.OnLine));
-        Assert.False(Hero.animator.GetBool("Left") || Showing("hero/tips"));
         Hero.HP = 1000;
         Play("run 30");
         Assert.Contains("30秒加速", output.ToString());
