@@ -122,6 +122,10 @@ public class User : MonoBehaviour
         string name = js["userName"].ToString();
         json[name] = js["password"].ToString();
         StreamWriter sw = new StreamWriter(Application.persistentDataPath + "/user.json");
+        if (!OperatingSystem.IsWindows())
+        {
+            File.SetUnixFileMode(Application.persistentDataPath + "/user.json", UnixFileMode.UserRead | UnixFileMode.UserWrite);
+        }
         sw.Write(json.ToJson());
         sw.Close();
     }

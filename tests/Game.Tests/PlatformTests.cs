@@ -78,6 +78,7 @@ public class PlatformTests : SceneTest
         Assert.Contains("Login successful,Enter the game", output.ToString());
         Assert.False(Player.Find("Canvas/loginWindow").activeSelf);
         Assert.Equal("{\"login\":\"ann\",\"ann\":\"secret\"}", File.ReadAllText(data + "/user.json"));
+        Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(data + "/user.json"));
         Proxy(FreePort());
         Play("send User Login {\"userName\":\"ann\",\"password\":\"secret\"}", "run 0.1");
         Assert.Contains("showmessage(Please keep clear of the network.)", output.ToString());
