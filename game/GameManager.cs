@@ -92,7 +92,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// 栅栏
     /// </summary>
-    private GameObject[] gs;
+    private GameObject[] fences;
 
     
     /// <summary>
@@ -225,28 +225,28 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private void Fence()
     {
-        if (gs != null)
+        if (fences != null)
         {
             return;
         }
-        gs = gs ?? new GameObject[6];
+        fences = new GameObject[6];
         var go = Resources.Load<GameObject>("Prefab/Fence");
         for (int c = 0; c < 6; c++)
         {
-            gs[c] = Instantiate(go);
+            fences[c] = Instantiate(go);
             // Indices 0–2 are left fences at x -2.5 and z 185. Indices 3–5 are right fences at x
             // 2.5 and z 142.5. Each fence is as long as its z centre.
-            gs[c].GetComponent<Fence>().Length = c<=2 ? 185 : 142.5f;
-            gs[c].transform.position = c <= 2 ? new Vector3(-2.5f, 0, 185) : new Vector3(2.5f, 0, 142.5f);
+            fences[c].GetComponent<Fence>().Length = c<=2 ? 185 : 142.5f;
+            fences[c].transform.position = c <= 2 ? new Vector3(-2.5f, 0, 185) : new Vector3(2.5f, 0, 142.5f);
         }
 
         // Each side is stacked at heights 0.5, 1.5 and 2.5.
-        gs[0].transform.position += new Vector3(0, 0.5f, 0);
-        gs[1].transform.position += new Vector3(0, 1.5f, 0);
-        gs[2].transform.position += new Vector3(0, 2.5f, 0);
-        gs[3].transform.position += new Vector3(0, 0.5f, 0);
-        gs[4].transform.position += new Vector3(0, 1.5f, 0);
-        gs[5].transform.position += new Vector3(0, 2.5f, 0);
+        fences[0].transform.position += new Vector3(0, 0.5f, 0);
+        fences[1].transform.position += new Vector3(0, 1.5f, 0);
+        fences[2].transform.position += new Vector3(0, 2.5f, 0);
+        fences[3].transform.position += new Vector3(0, 0.5f, 0);
+        fences[4].transform.position += new Vector3(0, 1.5f, 0);
+        fences[5].transform.position += new Vector3(0, 2.5f, 0);
     }
 
 
@@ -298,8 +298,8 @@ public class GameManager : MonoBehaviour
         });
 
         //暂停菜单继续按钮功能
-        GameObject obj1 = pause.transform.Find("continue").GetComponent<Button>().gameObject;
-        obj1.GetComponent<Button>().onClick.AddListener(() =>
+        Button obj1 = pause.transform.Find("continue").GetComponent<Button>();
+        obj1.onClick.AddListener(() =>
         {
             // The order does not matter here. timeScale must go back to 1, or physics and
             // WaitForSeconds stay frozen after pause.
@@ -310,8 +310,8 @@ public class GameManager : MonoBehaviour
         });
 
         //暂停菜单重新开始按钮功能
-        GameObject obj2 = pause.transform.Find("restart").GetComponent<Button>().gameObject;
-        obj2.GetComponent<Button>().onClick.AddListener(() =>
+        Button obj2 = pause.transform.Find("restart").GetComponent<Button>();
+        obj2.onClick.AddListener(() =>
         {
             pause.SetActive(false);
             Time.timeScale = 1;
@@ -386,7 +386,7 @@ public class GameManager : MonoBehaviour
         // Yaw 180 turns the hero to face the camera on the menu. CountDown sets it back to 0 when
         // the run starts.
         Hero.hero.transform.position = Vector3.zero;
-        Hero.hero.transform.eulerAngles = Vector3.zero + new Vector3(0, 180, 0);
+        Hero.hero.transform.eulerAngles = new Vector3(0, 180, 0);
         Camera.main.transform.position = cameraPos;
         Roads.RoadPos();
         MoveListener.Instance._road.transform.position = Vector3.zero;
@@ -465,7 +465,6 @@ public class GameManager : MonoBehaviour
             yield return new WaitForSeconds(1);
             ls--;
         }
-        GameObject ca = GameObject.Find("Canvas");
         gameStante = GameStante.START;
         Camera.main.GetComponent<Animator>().enabled = false;
         Hero.animator.SetBool("Run", true);

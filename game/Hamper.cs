@@ -240,7 +240,7 @@ public class Hamper : MonoBehaviour
                     // one, and the other is pushed 2.5 the opposite way.
                     if (transform.localPosition.x < collision.gameObject.transform.localPosition.x)
                     {
-                        StartCoroutine(HorizontalAutoMove(collision.gameObject.transform.localPosition.x + -2.5f));
+                        StartCoroutine(HorizontalAutoMove(collision.gameObject.transform.localPosition.x - 2.5f));
 
                         //障碍物的水平（左右）向量+5
                         StartCoroutine(HorizontalAutoMove(collision.gameObject, collision.gameObject.transform.localPosition.x + 2.5f));
@@ -253,7 +253,7 @@ public class Hamper : MonoBehaviour
                     if (transform.localPosition.x > collision.gameObject.transform.localPosition.x)
                     {
                         StartCoroutine(HorizontalAutoMove(collision.gameObject.transform.localPosition.x + 2.5f));
-                        StartCoroutine(HorizontalAutoMove(collision.gameObject, collision.gameObject.transform.localPosition.x + -2.5f));
+                        StartCoroutine(HorizontalAutoMove(collision.gameObject, collision.gameObject.transform.localPosition.x - 2.5f));
                     }
                     break;
                 default:

@@ -33,7 +33,7 @@ public class Hamper1 : Hamper
                     return;
                 }
 
-                StartCoroutine(ator=HorizontalAutoMove(transform.localPosition.x + -2.5f));
+                StartCoroutine(ator=HorizontalAutoMove(transform.localPosition.x - 2.5f));
             }
             if (Joy.joy.IceAxe.localEulerAngles.y > 30 && Joy.joy.IceAxe.localEulerAngles.y < 90)
             {

@@ -78,10 +78,10 @@ public class HamperPools : MonoBehaviour
             visibleHamper.Add(new List<Hamper>());
         }
 
-      int[] datasa= { 20, 40, 60, 80, 100 };
-        for (int i = 0; i < datasa.Length; i++)
+      int[] rowZs= { 20, 40, 60, 80, 100 };
+        for (int i = 0; i < rowZs.Length; i++)
         {
-            ShowObstacles(new Vector3(0, 0,datasa[i]));
+            ShowObstacles(new Vector3(0, 0,rowZs[i]));
         }
     }
 

@@ -83,8 +83,7 @@ public class MoveListener : MonoBehaviour
                 if (transform.position.x == heroX)
                 {
                     //动画状态复位为前进
-                    Hero.animator.SetBool(MoveState.ToString(), false
-                        );
+                    Hero.animator.SetBool(MoveState.ToString(), false);
                     // A finished move sets OnLine to the lane it reached.
                     OnLine = (HeroPos)Array.IndexOf(heroXs, heroX);
                     isChangeLane = false;
@@ -117,7 +116,7 @@ public class MoveListener : MonoBehaviour
         if (Physics.Linecast(transform.localPosition + new Vector3(-0.2f, 0.2f, 0), transform.localPosition + new Vector3(-0.2f, 0.2f, 20), out l, LayerMask.GetMask("hamper"))
           && Physics.Linecast(transform.localPosition + new Vector3(0.2f, 0.2f, 0), transform.localPosition + new Vector3(0.2f, 0.2f, 20), out r, LayerMask.GetMask("hamper")))
             if (l.collider != null && r.collider != null)
-                if ((l.collider.gameObject) == (r.collider.gameObject))
+                if (l.collider.gameObject == r.collider.gameObject)
                     currentProp = l.collider.gameObject;
     }
 
@@ -252,7 +251,7 @@ public class MoveListener : MonoBehaviour
             //血包
             case "medipack":
                 // A medipack adds 3, capped at 5: HP 4 becomes 5.
-                Hero.HP = Mathf.Clamp(Hero.HP += 3, 0, 5);
+                Hero.HP = Mathf.Clamp(Hero.HP + 3, 0, 5);
                 GameManager.PlayVoice("chidaoju");
                 break;
             //保护罩
@@ -329,8 +328,8 @@ public class MoveListener : MonoBehaviour
                     GameManager.Instance.levelc.SetActive(true);
                     GameManager.Instance.levelc.GetComponentInChildren<Text>().text =
                         "Level" + GameManager.level.Data[step][9];
-                    var sss = GameManager.Instance.levelc.GetComponents<DG.Tweening.DOTweenAnimation>();
-                    foreach (var item in sss)
+                    var tweens = GameManager.Instance.levelc.GetComponents<DOTweenAnimation>();
+                    foreach (var item in tweens)
                     {
                         item.DORestart();
                     }

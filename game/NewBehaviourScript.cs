@@ -2,17 +2,17 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class NewBehaviourScript : MonoBehaviour {
-    Text tetx;
+    Text text;
     public Transform p;
     // Use this for initialization
     void Start () {
         // Needs a Text on this GameObject, or Update throws every frame.
-        tetx = GetComponent<Text>();
+        text = GetComponent<Text>();
 
     }
 	
 	// Update is called once per frame
 	void Update () {
-        tetx.text = Joy.leftController.GetAccelerometer().ToString();
+        text.text = Joy.leftController.GetAccelerometer().ToString();
 	}
 }

@@ -32,11 +32,11 @@ public class Road : MonoBehaviour
         {
             if (i==Roads.Length-1)
             {
-                Roads[i].transform.position = Vector3.zero + new Vector3(0, 0,-30);
+                Roads[i].transform.position = new Vector3(0, 0,-30);
             }
             else
             {
-                Roads[i].transform.position = Vector3.zero + new Vector3(0, 0, i * 30);
+                Roads[i].transform.position = new Vector3(0, 0, i * 30);
             }
         }
     }
